@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as the start does, in a temporary save folder, and plays it by commands.</summary>
+public abstract class GameTest : IDisposable
+{
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+    protected readonly string data = Directory.CreateTempSubdirectory().FullName;
+    protected Scene scene;
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", data);
+        Console.SetOut(output);
+        UnityEngine.Random.InitState(7);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Environment.SetEnvironmentVariable("LANG", null);
+        Directory.Delete(data, true);
+    }
+
+    /// <summary>Saves what the last run kept, then starts a new run with these saved values.</summary>
+    protected void Start(string lang = "en_US.UTF-8", params (string key, int value)[] saved)
+    {
+        if (scene != null)
+        {
+            PlayerPrefs.Save();
+        }
+        Environment.SetEnvironmentVariable("LANG", lang);
+        foreach ((string key, int value) in saved)
+        {
+            PlayerPrefs.SetInt(key, value);
+        }
+        PlayerPrefs.Save();
+        scene = new Scene();
+        Engine.Frame();
+    }
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            scene.Command(command);
+        }
+    }
+
+    /// <summary>What was printed since the last call.</summary>
+    protected string Printed()
+    {
+        string text = output.ToString();
+        output.GetStringBuilder().Clear();
+        return text;
+    }
+
+    protected bool Clickable(string button)
+    {
+        foreach (Button b in scene.Clickable())
+        {
+            if (b.name == button) return true;
+        }
+        return false;
+    }
+
+    /// <summary>From the main screen, through Go, to the first dish.</summary>
+    protected void Play()
+    {
+        Run("wait 3", "click btnTapToPlay", "wait 2");
+    }
+
+    /// <summary>Taps when the dish is at x, then waits for the next dish.</summary>
+    protected void Cut(float x)
+    {
+        Vector3 before = scene.food.transform.position;
+        Engine.Frame();
+        float step = scene.food.transform.position.x - before.x;
+        scene.food.transform.position = new Vector3(x - step, 2.75f, 0);
+        Run("tap", "wait 1");
+    }
+
+    /// <summary>Waits for the round to end and the result screen to finish counting.</summary>
+    protected void AwaitResult()
+    {
+        for (int i = 0; i < 120 && !Clickable("btnDetectTouch"); i++)
+        {
+            Run("wait 0.5");
+        }
+        Assert.True(Clickable("btnDetectTouch"));
+    }
+}
