@@ -711,6 +711,7 @@ public class MainController : MonoBehaviour {
 			
 			panelMain.gameObject.SetActive (true);
 			panelSetting.gameObject.SetActive (true);
+			imgTapToPlay.CrossFadeAlpha (1f, 0.5f, false);
 
 			iTween.ScaleTo (btnSetting.gameObject, iTween.Hash ("x", 1, "y", 1, "time", 0.2f, "delay", 0.25f, "easetype", "linear"));
 			

@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", data);
         Console.SetOut(output);
+        Engine.Reset();
         UnityEngine.Random.InitState(7);
     }
 
@@ -76,14 +77,32 @@ public abstract class GameTest : IDisposable
         Run("wait 3", "click btnTapToPlay", "wait 2");
     }
 
-    /// <summary>Taps when the dish is at x, then waits for the next dish.</summary>
-    protected void Cut(float x)
+    /// <summary>Taps when the dish is at x.</summary>
+    protected void Tap(float x)
     {
         Vector3 before = scene.food.transform.position;
         Engine.Frame();
         float step = scene.food.transform.position.x - before.x;
         scene.food.transform.position = new Vector3(x - step, 2.75f, 0);
-        Run("tap", "wait 1");
+        Run("tap");
+    }
+
+    /// <summary>Cuts at x, then waits for the next dish.</summary>
+    protected void Cut(float x)
+    {
+        Tap(x);
+        Run("wait 1.2");
+    }
+
+    /// <summary>A round from the main screen with these cuts, to the end of the result's count.</summary>
+    protected void Round(params float[] cuts)
+    {
+        Play();
+        foreach (float x in cuts)
+        {
+            Cut(x);
+        }
+        AwaitResult();
     }
 
     /// <summary>Waits for the round to end and the result screen to finish counting.</summary>
