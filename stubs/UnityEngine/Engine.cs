@@ -76,7 +76,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs the action at the start of the next frame.</summary>
-        public static void Later(Action action)
+        internal static void Later(Action action)
         {
             nextFrame.Add(action);
         }
