@@ -1,7 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,10 +32,6 @@ public abstract class GameTest : IDisposable
     /// <summary>Saves what the last run kept, then starts a new run with these saved values.</summary>
     protected void Start(string lang = "en_US.UTF-8", params (string key, int value)[] saved)
     {
-        if (scene != null)
-        {
-            PlayerPrefs.Save();
-        }
         Environment.SetEnvironmentVariable("LANG", lang);
         foreach ((string key, int value) in saved)
         {
@@ -64,11 +60,7 @@ public abstract class GameTest : IDisposable
 
     protected bool Clickable(string button)
     {
-        foreach (Button b in scene.Clickable())
-        {
-            if (b.name == button) return true;
-        }
-        return false;
+        return scene.Clickable().Any(b => b.name == button);
     }
 
     /// <summary>From the main screen, through Go, to the first dish.</summary>
