@@ -134,7 +134,7 @@ public class Scene
             .Select(o => o.GetComponent<Button>()).Where(b => b != null);
     }
 
-    public GameObject Body()
+    GameObject Body()
     {
         return all.FirstOrDefault(o => o.activeInHierarchy && o.name.StartsWith("bodyLevel"));
     }
