@@ -162,6 +162,17 @@ public class MainController : MonoBehaviour {
         }        
 	}
 
+    // The events are static, so they would otherwise keep this object alive after it is destroyed.
+    private void OnDestroy()
+    {
+        GPGManager.authenticationSucceededEvent -= GPGManager_authenticationSucceededEvent;
+        GPGManager.authenticationFailedEvent -= GPGManager_authenticationFailedEvent;
+        GPGManager.submitScoreFailedEvent -= GPGManager_submitScoreFailedEvent;
+        GPGManager.submitScoreSucceededEvent -= GPGManager_submitScoreSucceededEvent;
+        GPGManager.loadScoresSucceededEvent -= GPGManager_loadScoresSucceededEvent;
+        GPGManager.loadScoresFailedEvent -= GPGManager_loadScoresFailedEvent;
+    }
+
 
 	public void getDataLocal()
 	{

@@ -54,9 +54,20 @@ public class start : MonoBehaviour {
         }
     }
 
+    // The events are static, so they would otherwise keep this object alive after it is destroyed.
+    void OnDestroy()
+    {
+        GPGManager.authenticationSucceededEvent -= GPGManager_authenticationSucceededEvent;
+        GPGManager.authenticationFailedEvent -= GPGManager_authenticationFailedEvent;
+        GPGManager.submitScoreFailedEvent -= GPGManager_submitScoreFailedEvent;
+        GPGManager.submitScoreSucceededEvent -= GPGManager_submitScoreSucceededEvent;
+        GPGManager.loadScoresSucceededEvent -= GPGManager_loadScoresSucceededEvent;
+        GPGManager.loadScoresFailedEvent -= GPGManager_loadScoresFailedEvent;
+    }
+
     #region GPG Event listeners.
     /// <summary>
-    /// These handlers are subscribed in Start and take no action.
+    /// These handlers are subscribed in Start, unsubscribed in OnDestroy, and take no action.
     /// </summary>
     void GPGManager_authenticationSucceededEvent(string str)
     {
