@@ -114,16 +114,16 @@ public class MainController : MonoBehaviour {
         HonyaJi = (Font)Resources.Load("Fonts/HonyaJi-Re");
         Mocha = (Font)Resources.Load("Fonts/Mocha Mattari");
 
-        settingSpriteEn = (Sprite)Resources.Load<Sprite>("Sprites/Setting/setting_en");
-        settingSpriteJa = (Sprite)Resources.Load<Sprite>("Sprites/Setting/setting_ja");
+        settingSpriteEn = Resources.Load<Sprite>("Sprites/Setting/setting_en");
+        settingSpriteJa = Resources.Load<Sprite>("Sprites/Setting/setting_ja");
 
-        mainTapToPlaySpriteEn = (Sprite)Resources.Load<Sprite>("Sprites/Main/tap_to_play_en");
-        mainTapToPlaySpriteJa = (Sprite)Resources.Load<Sprite>("Sprites/Main/tap_to_play_ja");
-        mainGoEn = (Sprite)Resources.Load<Sprite>("Sprites/Main/go_en");
-        mainGoJa = (Sprite)Resources.Load<Sprite>("Sprites/Main/go_ja");
+        mainTapToPlaySpriteEn = Resources.Load<Sprite>("Sprites/Main/tap_to_play_en");
+        mainTapToPlaySpriteJa = Resources.Load<Sprite>("Sprites/Main/tap_to_play_ja");
+        mainGoEn = Resources.Load<Sprite>("Sprites/Main/go_en");
+        mainGoJa = Resources.Load<Sprite>("Sprites/Main/go_ja");
 
-        titleSumoEn = (Sprite)Resources.Load<Sprite>("Sprites/Main/app_name_en");
-        titleSumoJa = (Sprite)Resources.Load<Sprite>("Sprites/Main/app_name_ja");
+        titleSumoEn = Resources.Load<Sprite>("Sprites/Main/app_name_en");
+        titleSumoJa = Resources.Load<Sprite>("Sprites/Main/app_name_ja");
 
         // A missing key reads as 0, which shows the "on" sprite; see soundOn.
         soundOn = PlayerPrefs.GetInt("sound_on");
