@@ -458,9 +458,8 @@ public class PlayController : MonoBehaviour {
 
             }
 
-            int finalScore = score;
-            txtScore.text = finalScore.ToString();
-            MainController.Instance.txtCurrentPoint.text = finalScore.ToString();
+            txtScore.text = score.ToString();
+            MainController.Instance.txtCurrentPoint.text = score.ToString();
         }else if(cut < 0 && !stopAnimationEndGame)
         {
             // After the round ends, the tilt keeps growing by .05 per frame in its own direction
