@@ -905,11 +905,11 @@ public class MainController : MonoBehaviour {
     {
         // The position is scaled to 0 to 100 and stored as a y rotation, so iTween can later
         // animate it.
-        temp = Mathf.Floor(scrollRect.horizontalNormalizedPosition * 100);
-        tempTween1.transform.rotation = Quaternion.Euler(tempTween1.transform.rotation.eulerAngles.x, temp, tempTween1.transform.rotation.eulerAngles.z);         
+        scrollPercent = Mathf.Floor(scrollRect.horizontalNormalizedPosition * 100);
+        tempTween1.transform.rotation = Quaternion.Euler(tempTween1.transform.rotation.eulerAngles.x, scrollPercent, tempTween1.transform.rotation.eulerAngles.z);         
     }
 
-    float temp;
+    float scrollPercent;
 
     /// <summary>
     /// This snaps to the nearest wrestler slot. For example, 0.58 floors to 58, which is above 50,
@@ -918,25 +918,25 @@ public class MainController : MonoBehaviour {
     /// </summary>
     public void DragEnd()
     {
-        temp = Mathf.Floor(scrollRect.horizontalNormalizedPosition * 100);
-        if (temp > 80)
+        scrollPercent = Mathf.Floor(scrollRect.horizontalNormalizedPosition * 100);
+        if (scrollPercent > 80)
         {
-            temp = 100;
+            scrollPercent = 100;
         }
-        else if (temp > 50)
+        else if (scrollPercent > 50)
         {
-            temp = 66;
+            scrollPercent = 66;
         }
-        else if (temp > 15)
+        else if (scrollPercent > 15)
         {
-            temp = 33;
+            scrollPercent = 33;
         }
         else
         {
-            temp = 0;
+            scrollPercent = 0;
         }
         // UpdateDrag copies the tweened angle back into the scroll position each frame.
-        iTween.RotateTo(tempTween1, iTween.Hash("y", temp, "time", 0.3f, "easetype", "linear", "oncompletetarget", this.gameObject, "oncomplete", "CompleteDrag", "onupdatetarget", this.gameObject, "onupdate", "UpdateDrag"));
+        iTween.RotateTo(tempTween1, iTween.Hash("y", scrollPercent, "time", 0.3f, "easetype", "linear", "oncompletetarget", this.gameObject, "oncomplete", "CompleteDrag", "onupdatetarget", this.gameObject, "onupdate", "UpdateDrag"));
     }
 
 
@@ -946,11 +946,11 @@ public class MainController : MonoBehaviour {
     /// </summary>
     void CompleteDrag()
     {
-        if(temp < 5)
+        if(scrollPercent < 5)
         {
             nameSumo1.enabled = true;
         }
-        else if(temp > 30 && temp < 35)
+        else if(scrollPercent > 30 && scrollPercent < 35)
         {
             nameSumo2.enabled = true;
             // Unlock requirements are shown only for wrestlers above the current level, with
@@ -965,7 +965,7 @@ public class MainController : MonoBehaviour {
                 txtTotalPointRequest.text = PlayController.Instance.sumo_level2.ToString();
             }
         }
-        else if (temp > 64 && temp < 68)
+        else if (scrollPercent > 64 && scrollPercent < 68)
         {
             nameSumo3.enabled = true;
             if (levelSumo < 3)
