@@ -28,8 +28,8 @@ public class PlayController : MonoBehaviour {
     private string state_left = "fall_left";
     private string state_right = "fall_right";
 
-    private float temp_pos = 0;
-    private float temp_cut = 0;
+    private float cut_pos = 0;
+    private float tilt_rate = 0;
 
     private float cut = 0;
     private float end_state = 2f;
@@ -399,11 +399,11 @@ public class PlayController : MonoBehaviour {
 						));                                               
                     }
 
-					temp_pos = food.transform.position.x;               
+					cut_pos = food.transform.position.x;               
                	
 					// Only a cut within 0.3 of centre scores. Normal and miss cuts add nothing to
 					// score.
-					if (temp_pos > -.3f && temp_pos < .3f) {
+					if (cut_pos > -.3f && cut_pos < .3f) {
                         // Pops the banner from zero scale at full alpha. completeScaleImgPerfect
                         // fades it out.
                         imgPerfect.gameObject.transform.localScale = new Vector3(0, 0, 1);
@@ -420,16 +420,16 @@ public class PlayController : MonoBehaviour {
 
                         score++;
                         playSoundCutPerfect();
-					} else if (temp_pos < 1.62f && temp_pos > -1.62f) {
+					} else if (cut_pos < 1.62f && cut_pos > -1.62f) {
                         playSoundCutNormal();
                     } 
 			                      
                 }
             }
 
-            // This runs every frame, not once per cut, because temp_cut is a tilt rate. For
+            // This runs every frame, not once per cut, because tilt_rate is per frame. For
             // example, .02 reaches end_state 2 after 100 frames.
-            cut += temp_cut;
+            cut += tilt_rate;
 
             if (Mathf.Abs(cut) >= end_state)
             {
@@ -706,8 +706,8 @@ public class PlayController : MonoBehaviour {
 		old_speed = .08f;
 		cnt_done_tween = 0;
 
-		temp_pos = 0;
-		temp_cut = 0;
+		cut_pos = 0;
+		tilt_rate = 0;
 
         cut = 0;
         score = 0;
@@ -815,19 +815,19 @@ public class PlayController : MonoBehaviour {
             Destroy(food_right);
 
             // A perfect cut replaces the tilt rate with a small one toward its own side, at least
-            // .001. For example, temp_pos .15 gives .15/150 = .001. Tilt already gathered in cut
+            // .001. For example, cut_pos .15 gives .15/150 = .001. Tilt already gathered in cut
             // is not undone.
-            if (temp_pos > -.3f && temp_pos < .3f)
+            if (cut_pos > -.3f && cut_pos < .3f)
             {
                 cnt_perfect++;
 
-                if (temp_pos > 0)
+                if (cut_pos > 0)
                 {
-                    temp_cut = Mathf.Max(temp_pos / 150f, .001f);
+                    tilt_rate = Mathf.Max(cut_pos / 150f, .001f);
                 }
                 else
                 {
-                    temp_cut = Mathf.Min(temp_pos / 150f, -.001f);
+                    tilt_rate = Mathf.Min(cut_pos / 150f, -.001f);
                 }
 
                 // Thresholds are compared with ==, so a step fires only on the perfect cut that
@@ -852,41 +852,41 @@ public class PlayController : MonoBehaviour {
                     playSoundUpLevel();
                 }
             }
-            else if (temp_cut > 0)
+            else if (tilt_rate > 0)
             {
                 // When leaning right, a cut at 1.64 or beyond adds .02 and a right cut adds x/150
                 // (1.2 gives .008). A left or centre cut resets the rate to lean left.
-                if (temp_pos >= 1.64f)
+                if (cut_pos >= 1.64f)
                 {
-                    temp_cut += .02f;
+                    tilt_rate += .02f;
                 }
-                else if (temp_pos > 0)
+                else if (cut_pos > 0)
                 {
-                    temp_cut += temp_pos / 150f;
+                    tilt_rate += cut_pos / 150f;
                 }
                 else
                 {
-                    temp_cut = Mathf.Min(temp_pos / 150f, -.001f);
+                    tilt_rate = Mathf.Min(cut_pos / 150f, -.001f);
                 }
             }
-            else if (temp_cut <= 0)
+            else if (tilt_rate <= 0)
             {
-                // Mirrors the right case. A temp_pos of exactly 0 counts as left and gives -.001.
-                if (temp_pos <= -1.64f)
+                // Mirrors the right case. A cut_pos of exactly 0 counts as left and gives -.001.
+                if (cut_pos <= -1.64f)
                 {
-                    temp_cut -= .02f;
+                    tilt_rate -= .02f;
                 }
-                else if (temp_pos < 0)
+                else if (cut_pos < 0)
                 {
-                    temp_cut += temp_pos / 150f;
+                    tilt_rate += cut_pos / 150f;
                 }
-                else if (temp_pos > 0)
+                else if (cut_pos > 0)
                 {
-                    temp_cut = Mathf.Max(temp_pos / 150f, .001f);
+                    tilt_rate = Mathf.Max(cut_pos / 150f, .001f);
                 }
                 else
                 {
-                    temp_cut = Mathf.Min(temp_pos / 150f, -.001f);
+                    tilt_rate = Mathf.Min(cut_pos / 150f, -.001f);
                 }
             }
 
